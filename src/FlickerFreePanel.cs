@@ -1,0 +1,12 @@
+using System.Windows.Forms;
+
+namespace PixelPicker
+{
+	public class FlickerFreePanel : Panel
+	{
+		public FlickerFreePanel()
+		{
+			this.DoubleBuffered = true;
+		}
+	}
+}
