@@ -196,7 +196,8 @@ namespace PixelPicker
 			
 			for(int x=0; x<capture.Width; x++)
 				for(int y=0; y<capture.Height; y++)
-					graph.FillRectangle(new SolidBrush(capture.GetPixel(x,y)), rectangles[x,y]);
+					using(SolidBrush brush = new SolidBrush(capture.GetPixel(x,y)))
+						graph.FillRectangle(brush, rectangles[x,y]);
 			graph.DrawRectangle(Pens.Black, center);
 			
 			// Pixel (5,5) lies under the pointer because the capture starts 5 pixels up and left
@@ -213,8 +214,9 @@ namespace PixelPicker
 			Point mousePos = Control.MousePosition;
 			// Pointer at (300,200) captures (295,195) to (305,205).
 			Bitmap b = ScreenCapture.CaptureRectangle(new Rectangle(new Point(mousePos.X-5, mousePos.Y-5), new Size(11, 11)));
+			// While minimized, Refresh does not paint, so a capture left unpainted is freed here.
+			if(capture != null) capture.Dispose();
 			capture = b;
-			// Refresh paints at once, so this capture is used and freed before the next tick.
 			pnlZoom.Refresh(); //triggers redraw
 		}
 		
