@@ -58,10 +58,10 @@ namespace PixelPicker
 			}
 
 			Bitmap bmp = new Bitmap(bounds.Width, bounds.Height);
-			Graphics gSrc = Graphics.FromImage(bmp);
-			gSrc.CompositingQuality = System.Drawing.Drawing2D.CompositingQuality.HighSpeed;
+			Graphics gDest = Graphics.FromImage(bmp);
+			gDest.CompositingQuality = System.Drawing.Drawing2D.CompositingQuality.HighSpeed;
 			
-			IntPtr hdcDest = gSrc.GetHdc();
+			IntPtr hdcDest = gDest.GetHdc();
 			
 			foreach (Screen screen in screens)
 	        {
@@ -90,8 +90,8 @@ namespace PixelPicker
 	               Win32.DeleteDC(hdcScreenSource);
 	        }
 			    
-			gSrc.ReleaseHdc(hdcDest);
-			gSrc.Dispose();
+			gDest.ReleaseHdc(hdcDest);
+			gDest.Dispose();
 			
 			return bmp;
 		}
