@@ -83,8 +83,7 @@ namespace PixelPicker
 	               // A failed copy is traced, not thrown; other monitors are still copied.
 	               if (!bRet)
 	               {
-	               	var ex = new Win32Exception();
-	               	Trace.WriteLine(ex);
+	               	Trace.WriteLine(new Win32Exception());
 	               }
 
 	               Win32.DeleteDC(hdcScreenSource);
