@@ -228,7 +228,7 @@ namespace PixelPicker
 		void showColor(Color color)
 		{
 			pnlColor.BackColor = color;
-			lblRGB.Text = color.R + @" " + color.G + @" " + color.B;
+			lblRGB.Text = color.R + " " + color.G + " " + color.B;
 
 			// X2 pads to two digits, e.g. R=5 gives "05", so the code is always seven characters.
 			lblHTML.Text = String.Format("#{0:X2}{1:X2}{2:X2}", color.R, color.G, color.B);
