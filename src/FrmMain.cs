@@ -206,7 +206,7 @@ namespace PixelPicker
 			
 			// Each bitmap is painted once and freed here, so nothing builds up between ticks.
 			capture.Dispose(); 
-			capture = null; //Prevents wasting CPU time between coltrol updates
+			capture = null; //Prevents wasting CPU time between control updates
 		}
 		
 		void timer_Tick(object sender, EventArgs e)
